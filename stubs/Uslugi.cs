@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 
@@ -62,20 +63,11 @@ namespace SynchronizatorECommerce2Ksiegowy
         {
             FtpWebRequest zadanie = (FtpWebRequest)WebRequest.Create(Program.ProviderSklepowy.AdresFTPWrzuceniaPlikow());
             zadanie.Method = WebRequestMethods.Ftp.ListDirectory;
-            List<string> nazwy = new List<string>();
             using (WebResponse odpowiedz = zadanie.GetResponse())
             using (StreamReader czytnik = new StreamReader(odpowiedz.GetResponseStream(), Encoding.UTF8))
             {
-                string wiersz;
-                while ((wiersz = czytnik.ReadLine()) != null)
-                {
-                    if (wiersz.Length > 0)
-                    {
-                        nazwy.Add(Path.GetFileName(wiersz));
-                    }
-                }
+                return czytnik.ReadToEnd().Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(Path.GetFileName).ToList();
             }
-            return nazwy;
         }
     }
 
