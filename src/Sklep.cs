@@ -90,9 +90,8 @@ namespace MagentoSklep
         /// </summary>
         public string AdresFTPWrzuceniaPlikow()
         {
-            // Images always go under media/catalog/product on the FTP root, and KatalogNaSklepie
-            // is not applied here.
-            return Konfiguracja.SerwerFTP + "media/catalog/product/";
+            // Same path rule; images go under media/catalog/product in the shop directory.
+            return Konfiguracja.SerwerFTP + (!string.IsNullOrEmpty(Konfiguracja.KatalogNaSklepie) ? Konfiguracja.KatalogNaSklepie + "/" : Konfiguracja.KatalogNaSklepie) + "media/catalog/product/";
         }
 
         /// <summary>

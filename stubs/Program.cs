@@ -2,6 +2,7 @@
 // Sam program główny nie jest tu dostępny.
 using System;
 using System.Collections;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -33,6 +34,11 @@ namespace SynchronizatorECommerce2Ksiegowy
                 Form okno = new Form { Text = ProviderSklepowy.NazwaSklepu(), AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink };
                 okno.Controls.AddRange(ProviderSklepowy.PobierzListeUstawien().ToArray());
                 Application.Run(okno);
+                // Mono zapisuje niezmienione wartości domyślne jako puste: oznaczamy każdą jako ustawioną.
+                foreach (SettingsPropertyValue wartosc in Settings.Default.PropertyValues)
+                {
+                    wartosc.PropertyValue = wartosc.PropertyValue;
+                }
                 Settings.Default.Save();
                 return;
             }

@@ -82,7 +82,7 @@ namespace MagentoSklep.Testy
             Assert.Equal(ftp + "sklep/towary.xml", modul.AdresFTPWrzuceniaDuzejPaczki());
             Assert.Equal(ftp + "sklep/import/towary.csv", modul.AdresFTPWrzuceniaCSV());
             Assert.Equal(ftp + "sklep/zamowienia.xml", modul.AdresFTPPobieraniaZamowien());
-            Assert.Equal(ftp + "media/catalog/product/", modul.AdresFTPWrzuceniaPlikow());
+            Assert.Equal(ftp + "sklep/media/catalog/product/", modul.AdresFTPWrzuceniaPlikow());
         }
 
         [Fact]
