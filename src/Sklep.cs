@@ -388,7 +388,7 @@ namespace MagentoSklep
                          // give ID=105.
                          string adres = AdresZmianyStatusuZamowienia(zam.Numer.Replace(Konfiguracja.PrefixZamówienZeSklepu, "").Trim());
                          Log.Tip("Wywołanie zmiany statusu zamówienia " + zam.Numer + " z " + adres);
-                         string wynik = Wywolania.WywolajStrone(adres);
+                         Wywolania.WywolajStrone(adres);
                      }
                  }
                  Log.Tip("Zakończono aktualizację statusów.");
