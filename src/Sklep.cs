@@ -167,10 +167,9 @@ namespace MagentoSklep
         public List<Control> PobierzListeUstawien()
         {
             // The settings page consists of a single tab control.
-            List<Control> ile = new List<Control>();
-            TabKonfiguracja1 control = new TabKonfiguracja1();
-            ile.Add(control);
-            return ile;
+            List<Control> kontrolki = new List<Control>();
+            kontrolki.Add(new TabKonfiguracja1());
+            return kontrolki;
         }
 
         /// <summary>
