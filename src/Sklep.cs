@@ -219,8 +219,7 @@ namespace MagentoSklep
             // Only the keys carry the payment names and every value is empty. A duplicate key here
             // would throw when the dictionary is built. The capacity of 20 leaves room above the
             // 13 entries.
-            Dictionary<string, string> wynik = new Dictionary<string, string>(20) { { "Płatność za pobraniem przy odbiorze", "" }, { "Przedpłata na konto bankowe", "" }, { "mTransfer", "" }, { "MultiTransfer", "" }, { "DotPay.pl", "" }, { "Przelewy24.pl", "" }, { "Płatności.pl", "" }, { "PayPal", "" }, { "Raty Żagiel", "" }, { "Moneybookers", "" }, { "Punkty", "" }, { "Płatność e-Przelewem", "" }, { "PayByNet", "" } };
-            return wynik;
+            return new Dictionary<string, string>(20) { { "Płatność za pobraniem przy odbiorze", "" }, { "Przedpłata na konto bankowe", "" }, { "mTransfer", "" }, { "MultiTransfer", "" }, { "DotPay.pl", "" }, { "Przelewy24.pl", "" }, { "Płatności.pl", "" }, { "PayPal", "" }, { "Raty Żagiel", "" }, { "Moneybookers", "" }, { "Punkty", "" }, { "Płatność e-Przelewem", "" }, { "PayByNet", "" } };
         }
 
         /// <summary>
